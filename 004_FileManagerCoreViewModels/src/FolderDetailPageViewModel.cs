@@ -12,6 +12,7 @@ using Prism.Navigation;
 using Prism.Services.Dialogs;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using NavigationMode = Prism.Navigation.NavigationMode;
 
 namespace FileManager.Core.ViewModels
 {
@@ -232,9 +233,8 @@ namespace FileManager.Core.ViewModels
                     files = files.OrderByDescending(x => x.LastModified).ToList();
                     break;
                 case SortType.ByFavorite:
-                    // False sorts before true, so ByFavorite puts non-favourites first and
-                    // favourites last, each group by name.
-                    files = files.OrderBy(x => x.IsFavorite).ThenBy(x => x.Name).ToList();
+                    // Favourites first, then the rest, each group by name.
+                    files = files.OrderByDescending(x => x.IsFavorite).ThenBy(x => x.Name).ToList();
                     break;
             }
 

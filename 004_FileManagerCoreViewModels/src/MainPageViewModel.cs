@@ -17,6 +17,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Plugin.Permissions.Abstractions;
 using Acr.UserDialogs;
+using NavigationMode = Prism.Navigation.NavigationMode;
+using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 
 namespace FileManager.Core.ViewModels
 {

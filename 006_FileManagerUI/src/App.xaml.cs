@@ -1,11 +1,21 @@
 using System;
+using Acr.UserDialogs;
+using FileManager.Core.Services;
+using FileManager.Core.ViewModels;
+using FileManager.Managers;
+using FileManager.Managers.Abstractions;
+using FileManager.Managers.Mappers;
+using FileManager.Repositories;
+using FileManager.Repositories.Abstractions;
 using FileManager.UI.Resources;
+using FileManager.UI.Views;
 using MarcTron.Plugin;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Prism;
 using Prism.DryIoc;
+using Prism.Ioc;
 using Syncfusion.Licensing;
 using Xamarin.Forms;
 
@@ -23,6 +33,23 @@ namespace FileManager.UI
             SyncfusionLicenseProvider.RegisterLicense("YOUR_SYNCFUSION_LICENSE_KEY");
             this.LoadAds();
             await NavigationService.NavigateAsync("NavigationPage/MainPage");
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
+            containerRegistry.RegisterForNavigation<FolderDetailPage, FolderDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<StorageDetailPage, StorageDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<ImageEditorPage, ImageEditorPageViewModel>();
+            containerRegistry.RegisterForNavigation<PdfViewerPage, PdfViewerPageViewModel>();
+            containerRegistry.RegisterDialog<SortPopupDialogPage, SortPopupDialogPageViewModel>();
+
+            containerRegistry.RegisterInstance(UserDialogs.Instance);
+            containerRegistry.RegisterSingleton<IPermissionsService, PermissionsService>();
+            containerRegistry.RegisterSingleton<IServiceMapper, ServiceMapper>();
+            containerRegistry.RegisterSingleton<IFavoriteFileRepository, FavoriteFileRepository>();
+            containerRegistry.RegisterSingleton<IFavoriteManager, FavoriteManager>();
         }
 
         private void LoadAds()

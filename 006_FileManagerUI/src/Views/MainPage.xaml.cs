@@ -1,4 +1,3 @@
-using FileManager.Core.Common;
 using Prism.Mvvm;
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.Forms;

@@ -1,0 +1,8 @@
+using FileManager.DataObjects;
+
+namespace FileManager.Repositories.Abstractions
+{
+    public interface IFavoriteFileRepository : IRepository<FavoriteFileDataObject>
+    {
+    }
+}

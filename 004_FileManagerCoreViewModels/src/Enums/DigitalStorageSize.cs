@@ -1,0 +1,7 @@
+namespace FileManager.Core.Enums
+{
+    public enum DigitalStorageSize
+    {
+        Gigabyte
+    }
+}

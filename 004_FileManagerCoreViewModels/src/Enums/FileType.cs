@@ -1,0 +1,10 @@
+namespace FileManager.Core.Enums
+{
+    public enum FileType
+    {
+        Image,
+        PDF,
+        APK,
+        Other
+    }
+}

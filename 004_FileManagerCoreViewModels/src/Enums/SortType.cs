@@ -1,0 +1,11 @@
+namespace FileManager.Core.Enums
+{
+    public enum SortType
+    {
+        ByNameAsc,
+        ByNameDesc,
+        ByLastModifiedDateAsc,
+        ByLastModifiedDateDesc,
+        ByFavorite
+    }
+}
