@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using System.Linq;
+using AndroidDevice;
+using FileManager.Core.Converters;
+using FileManager.Core.Enums;
+using FileManager.Core.Localization;
+using FileManager.Core.ViewModels;
+using FileManager.UI.Views;
+using MarcTron.Plugin;
+using MarcTron.Plugin.Controls;
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
+using Xamarin.Forms;
+using Xunit;
+
+namespace FileManager.Tests
+{
+    public class HomeTests
+    {
+        private static MainPageViewModel Home(LaunchedApp app) => (MainPageViewModel)app.ViewModel;
+
+        [Fact]
+        public void FirstLaunchShowsTheDisclaimerThenAsksAndLoadsTheStorage()
+        {
+            using var app = new LaunchedApp().Launch();
+
+            Assert.Contains($"[alert] {AppResources.StringPermissionDisclaimerTitle}: {AppResources.StringPermissionDisclaimerMessage} [{AppResources.StringOk}]", app.Output);
+            Assert.Equal(app.Storage, Assert.Single(Home(app).StorageList).Path);
+        }
+
+        [Fact]
+        public void RefusedPermissionShowsNoStorageAndTheDeniedText()
+        {
+            using var app = new LaunchedApp(permissionAnswer: "deny").Launch(a => a.Output.Contains("[alert]"));
+            Phone.RunUntil(() => false, TimeSpan.FromMilliseconds(300));
+
+            Assert.Null(Home(app).StorageList);
+            Assert.Null(Home(app).PublicFolders);
+            Assert.Null(Home(app).FavoriteFileList);
+            var storages = app.Find<CollectionView>(view => view.ItemsSource == null && view.EmptyView != null);
+            Assert.Equal(AppResources.StringStoragePermissionDenied, ((View)storages.EmptyView).Descendants().OfType<Label>().Single().Text);
+        }
+
+        [Fact]
+        public void HomeListsEachVolumeWithItsUsedAndTotalSize()
+        {
+            var sdCard = Directory.CreateTempSubdirectory("sdcard").FullName;
+            using var app = new LaunchedApp(secondary: sdCard).Launch();
+
+            var storages = Home(app).StorageList;
+            Assert.Equal(new[] { app.Storage, sdCard }, storages.Select(s => s.Path));
+            var sd = storages[1];
+            Assert.Equal("mounted", sd.State);
+            Assert.True(sd.TotalSpace > 0 && sd.UsedSpace == sd.TotalSpace - sd.FreeSpace);
+
+            var list = app.Find<CollectionView>(view => view.ItemsSource == storages);
+            var card = (View)list.ItemTemplate.CreateContent();
+            card.BindingContext = sd;
+            var labels = card.Descendants().OfType<Label>().ToList();
+            Assert.Equal(sd.FriendlyName, labels[0].Text);
+            string Gb(long bytes) => $"{bytes / 1024d / 1024 / 1024:0.00} GB";
+            Assert.Equal($"{Gb(sd.UsedSpace)} / {Gb(sd.TotalSpace)}", string.Concat(labels[1].FormattedText.Spans.Select(s => s.Text)));
+        }
+
+        [Fact]
+        public void FailingVolumeLookupIsReportedAndFoldersStillShow()
+        {
+            using var app = new LaunchedApp(hiddenApiPolicy: "3").Launch();
+
+            Assert.Null(Home(app).StorageList);
+            Assert.Contains("[Crashes.TrackError] FileManager.Core.Exceptions.StorageException: getVolumePaths {Method=GetStorageList, ViewModel=MainPageViewModel}", app.Errors);
+            Assert.Equal(7, Home(app).PublicFolders.Count);
+        }
+
+        [Fact]
+        public void PublicFoldersListInOrderWithIconsAndOpenTheirFolder()
+        {
+            using var app = new LaunchedApp().Launch();
+            app.Write("Download/report.txt");
+
+            var home = Home(app);
+            Assert.Equal(Enum.GetValues(typeof(PublicFolder)).Cast<PublicFolder>(), home.PublicFolders);
+            var icon = (FileImageSource)new PublicFolderImageConverter().Convert(PublicFolder.Download, null, null, null);
+            Assert.Equal("icon_download.png", icon.File);
+
+            app.Find<CollectionView>(view => view.ItemsSource == home.PublicFolders).SelectedItem = PublicFolder.Download;
+            app.Settle(a => a.Top is FolderDetailPage);
+
+            var folder = (FolderDetailPageViewModel)app.ViewModel;
+            Assert.Equal(Path.Combine(app.Storage, "Download"), folder.PreviousSelectedFile.Path);
+            Assert.Equal("report.txt", Assert.Single(folder.Files).Name);
+            Assert.Null(home.SelectedPublicFolder);
+        }
+
+        [Fact]
+        public void AdsAndCrashReportsStartWithTheApp()
+        {
+            using var app = new LaunchedApp().Launch();
+            var ads = (MTAdmobImplementation)CrossMTAdmob.Current;
+            var shown = ads.ShownInterstitials.Count;
+
+            Assert.Equal("ca-app-pub-0000000000000000/ANDROID_INTERSTITIAL_UNIT_ID", ads.LoadedInterstitialUnit);
+            Assert.True(AppCenter.Configured && Analytics.IsEnabledAsync().Result && Crashes.IsEnabledAsync().Result);
+            Assert.Equal("YOUR_ADMOB_AD_UNIT_ID", app.Find<MTAdView>().AdsId);
+
+            Home(app).SelectedPublicFolder = PublicFolder.Music;
+            app.Settle(a => a.Top is FolderDetailPage);
+
+            Assert.Equal(shown + 1, ads.ShownInterstitials.Count);
+            Assert.Equal("YOUR_ADMOB_AD_UNIT_ID", app.Find<MTAdView>().AdsId);
+        }
+    }
+}
