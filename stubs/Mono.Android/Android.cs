@@ -270,12 +270,14 @@ namespace Android.App
         internal static readonly List<Activity> Activities = new List<Activity>();
 
         /// <summary>Boots the phone: calling thread as main thread, no activities, no granted
-        /// permissions, and the standard public folders on the primary volume.</summary>
+        /// permissions, the app's files folder, and the standard public folders on the primary volume.</summary>
         public static Instrumentation Boot()
         {
             Looper.PrepareMainLooper();
             Activities.Clear();
             Context.GrantedPermissions.Clear();
+            // The app's private files folder, which .NET names Personal.
+            System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
             foreach (var folder in Android.OS.Environment.PublicDirectories)
             {
                 System.IO.Directory.CreateDirectory(Android.OS.Environment.GetExternalStoragePublicDirectory(folder).Path);

@@ -219,7 +219,7 @@ namespace FileManager.Tests
         [Fact]
         public void FavouriteStoreKeepsOneRecordPerPathAndListsNewestFirst()
         {
-            using var app = new LaunchedApp();
+            using var app = new LaunchedApp().Launch();
             var store = new FavoriteManager(new ServiceMapper(), new FavoriteFileRepository(new AndroidSqlite()));
             FavoriteFileEntity Favorite(string path) => new FavoriteFileEntity { Path = path, Name = Path.GetFileName(path), Parent = Path.GetDirectoryName(path) };
 
@@ -236,7 +236,7 @@ namespace FileManager.Tests
             store.Delete("/v/none");
             store.Delete("/v/a/b");
             Assert.Equal(new[] { "/v/a/b/c", "/v/a" }, store.GetAllFiles().Select(favorite => favorite.Path));
-            Assert.True(File.Exists(Path.Combine(app.Root, "home", "FileManager.db3")));
+            Assert.True(File.Exists(Path.Combine(app.Root, "home", "Documents", "FileManager.db3")));
         }
     }
 }

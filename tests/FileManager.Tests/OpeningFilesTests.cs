@@ -117,7 +117,6 @@ namespace FileManager.Tests
         {
             var home = (MainPageViewModel)app.ViewModel;
             home.SelectedPublicFolder = PublicFolder.Pictures;
-            home.SelectPublicFolderCommand.Execute();
             app.Settle(a => a.Top is FolderDetailPage);
             return (FolderDetailPageViewModel)app.ViewModel;
         }

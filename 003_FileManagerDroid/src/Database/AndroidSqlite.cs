@@ -9,7 +9,7 @@ namespace FileManager.Droid.Database
         public SQLiteConnection CreateConnection(string dbName)
         {
             var sqliteFilename = dbName;
-            var documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile); // the app's home folder
+            var documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
             var path = System.IO.Path.Combine(documentsPath, sqliteFilename);
 
             // Keep storeDateTimeAsTicks the same for an existing database file, or previously
