@@ -39,10 +39,7 @@ namespace Android.Content.PM
     public enum ConfigChanges
     {
         Orientation = 128,
-        ScreenSize = 1024,
-        UiMode = 512,
-        ScreenLayout = 256,
-        SmallestScreenSize = 2048
+        ScreenSize = 1024
     }
 
     public enum ScreenOrientation

@@ -145,7 +145,6 @@ namespace Prism.Behaviors
             BindableProperty.Create(nameof(EventArgsConverter), typeof(IValueConverter), typeof(EventToCommandBehavior));
 
         private View _view;
-        private Delegate _handler;
 
         public string EventName
         {
@@ -170,18 +169,10 @@ namespace Prism.Behaviors
             base.OnAttachedTo(bindable);
             _view = bindable;
             var eventInfo = bindable.GetType().GetEvent(EventName);
-            _handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this,
-                GetType().GetMethod(nameof(OnEventRaised), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic));
-            eventInfo.AddEventHandler(bindable, _handler);
+            eventInfo.AddEventHandler(bindable, Delegate.CreateDelegate(eventInfo.EventHandlerType, this,
+                GetType().GetMethod(nameof(OnEventRaised), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)));
             BindingContext = bindable.BindingContext;
             bindable.BindingContextChanged += OnViewBindingContextChanged;
-        }
-
-        protected override void OnDetachingFrom(View bindable)
-        {
-            bindable.GetType().GetEvent(EventName).RemoveEventHandler(bindable, _handler);
-            bindable.BindingContextChanged -= OnViewBindingContextChanged;
-            base.OnDetachingFrom(bindable);
         }
 
         private void OnViewBindingContextChanged(object sender, EventArgs e) => BindingContext = _view.BindingContext;

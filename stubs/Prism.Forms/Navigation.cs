@@ -24,19 +24,11 @@ namespace Prism.Common
 
         public bool ContainsKey(string key) => _entries.Any(entry => entry.Key == key);
 
-        /// <summary>The first value under the key, converted to T; default(T) when the key is missing.</summary>
+        /// <summary>The first value under the key; default(T) when the key is missing.</summary>
         public T GetValue<T>(string key)
         {
-            foreach (var entry in _entries.Where(entry => entry.Key == key))
-            {
-                if (entry.Value is T value)
-                {
-                    return value;
-                }
-                var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-                return entry.Value == null ? default : (T)(type.IsEnum ? Enum.ToObject(type, entry.Value) : Convert.ChangeType(entry.Value, type));
-            }
-            return default;
+            var entry = _entries.FirstOrDefault(e => e.Key == key);
+            return entry.Key == null ? default : (T)entry.Value;
         }
 
         public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => _entries.GetEnumerator();

@@ -17,6 +17,7 @@ namespace FileManager.Tests
             var home = Assert.IsType<MainPage>(navigationPage.CurrentPage);
             var viewModel = Assert.IsType<MainPageViewModel>(home.BindingContext);
             Assert.Equal(AppResources.StringHome, viewModel.Title);
+            Assert.Contains("[Syncfusion] licence key refused", app.Errors);
         }
     }
 }
