@@ -21,8 +21,6 @@ namespace FileManager.Tests
 {
     public class FolderTests
     {
-        private static MainPageViewModel Home(LaunchedApp app) => (MainPageViewModel)app.ViewModel;
-
         private static FolderDetailPageViewModel Folder(LaunchedApp app) => (FolderDetailPageViewModel)app.ViewModel;
 
         private static string[] Names(LaunchedApp app) => Folder(app).Files.Select(file => file.Name).ToArray();
@@ -31,15 +29,6 @@ namespace FileManager.Tests
         private static void Select(LaunchedApp app, object items, object item)
         {
             app.Find<CollectionView>(list => list.ItemsSource == items).SelectedItem = item;
-        }
-
-        private static FolderDetailPageViewModel OpenPublicFolder(LaunchedApp app, PublicFolder folder)
-        {
-            var home = Home(app);
-            Select(app, home.PublicFolders, folder);
-            app.Settle(a => a.Top is FolderDetailPage);
-            Assert.Null(home.SelectedPublicFolder);
-            return Folder(app);
         }
 
         private static void Tap(View view)
@@ -64,7 +53,7 @@ namespace FileManager.Tests
             File.SetLastWriteTime(app.Write("Download/b.txt"), stamp);
             app.Write("Download/a/x.txt");
 
-            var download = OpenPublicFolder(app, PublicFolder.Download);
+            var download = app.OpenPublicFolder(PublicFolder.Download);
             Assert.Equal(new[] { "a", "b.txt" }, Names(app));
             Assert.Equal(stamp.ToString("g"), download.Files[1].LastModifiedDisplay);
             Assert.Equal("Download", download.Title);
@@ -93,9 +82,9 @@ namespace FileManager.Tests
         {
             using var app = new LaunchedApp().Launch();
             app.Write("z.txt");
-            var volume = Home(app).StorageList.Single();
+            var volume = app.Home.StorageList.Single();
 
-            Select(app, Home(app).StorageList, volume);
+            Select(app, app.Home.StorageList, volume);
             app.Settle(a => a.Top is StorageDetailPage);
 
             var storage = Assert.IsType<StorageDetailPageViewModel>(app.ViewModel);
@@ -117,7 +106,7 @@ namespace FileManager.Tests
             using var app = new LaunchedApp().Launch();
             app.Write("Download/a.txt");
             app.Write("Download/b.txt");
-            var folder = OpenPublicFolder(app, PublicFolder.Download);
+            var folder = app.OpenPublicFolder(PublicFolder.Download);
 
             folder.SortCommand.Execute();
             var dialog = app.Find<SortPopupDialogPage>();
@@ -147,7 +136,7 @@ namespace FileManager.Tests
             File.SetLastWriteTime(app.Write("Download/b"), new DateTime(2020, 1, 1));
             File.SetLastWriteTime(app.Write("Download/c"), new DateTime(2021, 1, 1));
             File.SetLastWriteTime(app.Write("Download/a"), new DateTime(2022, 1, 1));
-            var folder = OpenPublicFolder(app, PublicFolder.Download);
+            var folder = app.OpenPublicFolder(PublicFolder.Download);
             folder.FavoriteCommand.Execute(folder.Files[2]);
 
             Sort(app, sortType);
@@ -170,7 +159,7 @@ namespace FileManager.Tests
                 {
                     app.Write($"Download/{name}");
                 }
-                var folder = OpenPublicFolder(app, PublicFolder.Download);
+                var folder = app.OpenPublicFolder(PublicFolder.Download);
                 foreach (var file in folder.Files)
                 {
                     folder.FavoriteCommand.Execute(file);
@@ -185,10 +174,10 @@ namespace FileManager.Tests
                 app.Device.SendKeyDownUpSync(Keycode.Back);
                 app.Settle(a => a.ViewModel is MainPageViewModel home && home.FavoriteFileList.Count == 10);
                 kept = new[] { "Download" }.Concat(names.Take(10).Reverse().Take(9)).ToArray();
-                Assert.Equal(kept, Home(app).FavoriteFileList.Select(favorite => favorite.Name));
-                Assert.True(Home(app).IsFavoriteVisible);
+                Assert.Equal(kept, app.Home.FavoriteFileList.Select(favorite => favorite.Name));
+                Assert.True(app.Home.IsFavoriteVisible);
 
-                Select(app, Home(app).FavoriteFileList, Home(app).FavoriteFileList[0]);
+                Select(app, app.Home.FavoriteFileList, app.Home.FavoriteFileList[0]);
                 app.Settle(a => a.Top is FolderDetailPage);
                 folder = Folder(app);
                 Assert.Equal("Download", folder.Title);
@@ -199,7 +188,7 @@ namespace FileManager.Tests
             }
 
             using var relaunched = new LaunchedApp(root: root).Launch(a => a.ViewModel is MainPageViewModel home && home.FavoriteFileList != null);
-            Assert.Equal(kept.Skip(1).Append("f00"), Home(relaunched).FavoriteFileList.Select(favorite => favorite.Name));
+            Assert.Equal(kept.Skip(1).Append("f00"), relaunched.Home.FavoriteFileList.Select(favorite => favorite.Name));
         }
 
         [Fact]

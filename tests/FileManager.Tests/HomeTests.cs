@@ -19,15 +19,13 @@ namespace FileManager.Tests
 {
     public class HomeTests
     {
-        private static MainPageViewModel Home(LaunchedApp app) => (MainPageViewModel)app.ViewModel;
-
         [Fact]
         public void FirstLaunchShowsTheDisclaimerThenAsksAndLoadsTheStorage()
         {
             using var app = new LaunchedApp().Launch();
 
             Assert.Contains($"[alert] {AppResources.StringPermissionDisclaimerTitle}: {AppResources.StringPermissionDisclaimerMessage} [{AppResources.StringOk}]", app.Output);
-            Assert.Equal(app.Storage, Assert.Single(Home(app).StorageList).Path);
+            Assert.Equal(app.Storage, Assert.Single(app.Home.StorageList).Path);
         }
 
         [Fact]
@@ -36,9 +34,9 @@ namespace FileManager.Tests
             using var app = new LaunchedApp(permissionAnswer: "deny").Launch(a => a.Output.Contains("[alert]"));
             Phone.RunUntil(() => false, TimeSpan.FromMilliseconds(300));
 
-            Assert.Null(Home(app).StorageList);
-            Assert.Null(Home(app).PublicFolders);
-            Assert.Null(Home(app).FavoriteFileList);
+            Assert.Null(app.Home.StorageList);
+            Assert.Null(app.Home.PublicFolders);
+            Assert.Null(app.Home.FavoriteFileList);
             var storages = app.Find<CollectionView>(view => view.ItemsSource == null && view.EmptyView != null);
             Assert.Equal(AppResources.StringStoragePermissionDenied, ((View)storages.EmptyView).Descendants().OfType<Label>().Single().Text);
         }
@@ -49,7 +47,7 @@ namespace FileManager.Tests
             var sdCard = Directory.CreateTempSubdirectory("sdcard").FullName;
             using var app = new LaunchedApp(secondary: sdCard).Launch();
 
-            var storages = Home(app).StorageList;
+            var storages = app.Home.StorageList;
             Assert.Equal(new[] { app.Storage, sdCard }, storages.Select(s => s.Path));
             var sd = storages[1];
             Assert.Equal("mounted", sd.State);
@@ -69,9 +67,9 @@ namespace FileManager.Tests
         {
             using var app = new LaunchedApp(hiddenApiPolicy: "3").Launch();
 
-            Assert.Null(Home(app).StorageList);
+            Assert.Null(app.Home.StorageList);
             Assert.Contains("[Crashes.TrackError] FileManager.Core.Exceptions.StorageException: getVolumePaths {Method=GetStorageList, ViewModel=MainPageViewModel}", app.Errors);
-            Assert.Equal(7, Home(app).PublicFolders.Count);
+            Assert.Equal(7, app.Home.PublicFolders.Count);
         }
 
         [Fact]
@@ -80,18 +78,13 @@ namespace FileManager.Tests
             using var app = new LaunchedApp().Launch();
             app.Write("Download/report.txt");
 
-            var home = Home(app);
-            Assert.Equal(Enum.GetValues(typeof(PublicFolder)).Cast<PublicFolder>(), home.PublicFolders);
+            Assert.Equal(Enum.GetValues(typeof(PublicFolder)).Cast<PublicFolder>(), app.Home.PublicFolders);
             var icon = (FileImageSource)new PublicFolderImageConverter().Convert(PublicFolder.Download, null, null, null);
             Assert.Equal("icon_download.png", icon.File);
 
-            app.Find<CollectionView>(view => view.ItemsSource == home.PublicFolders).SelectedItem = PublicFolder.Download;
-            app.Settle(a => a.Top is FolderDetailPage);
-
-            var folder = (FolderDetailPageViewModel)app.ViewModel;
+            var folder = app.OpenPublicFolder(PublicFolder.Download);
             Assert.Equal(Path.Combine(app.Storage, "Download"), folder.PreviousSelectedFile.Path);
             Assert.Equal("report.txt", Assert.Single(folder.Files).Name);
-            Assert.Null(home.SelectedPublicFolder);
         }
 
         [Fact]
@@ -105,8 +98,7 @@ namespace FileManager.Tests
             Assert.True(AppCenter.Configured && Analytics.IsEnabledAsync().Result && Crashes.IsEnabledAsync().Result);
             Assert.Equal("YOUR_ADMOB_AD_UNIT_ID", app.Find<MTAdView>().AdsId);
 
-            Home(app).SelectedPublicFolder = PublicFolder.Music;
-            app.Settle(a => a.Top is FolderDetailPage);
+            app.OpenPublicFolder(PublicFolder.Music);
 
             Assert.Equal(shown + 1, ads.ShownInterstitials.Count);
             Assert.Equal("YOUR_ADMOB_AD_UNIT_ID", app.Find<MTAdView>().AdsId);

@@ -3,7 +3,11 @@ using System.IO;
 using System.Linq;
 using AndroidDevice;
 using Android.App;
+using FileManager.Core.Enums;
+using FileManager.Core.ViewModels;
+using FileManager.UI.Views;
 using Xamarin.Forms;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -49,10 +53,22 @@ namespace FileManager.Tests
 
         public object ViewModel => Top.BindingContext;
 
+        public MainPageViewModel Home => (MainPageViewModel)ViewModel;
+
+        /// <summary>Taps a public folder on Home: the list's selection runs the bound command.</summary>
+        public FolderDetailPageViewModel OpenPublicFolder(PublicFolder folder)
+        {
+            var home = Home;
+            Find<CollectionView>(list => list.ItemsSource == home.PublicFolders).SelectedItem = folder;
+            Settle(app => app.Top is FolderDetailPage);
+            Assert.Null(home.SelectedPublicFolder);
+            return (FolderDetailPageViewModel)ViewModel;
+        }
+
         public LaunchedApp Launch(Func<LaunchedApp, bool> until = null)
         {
             Device = Phone.Launch();
-            Settle(until ?? (app => app.ViewModel is Core.ViewModels.MainPageViewModel home && home.PublicFolders != null));
+            Settle(until ?? (app => app.ViewModel is MainPageViewModel home && home.PublicFolders != null));
             return this;
         }
 

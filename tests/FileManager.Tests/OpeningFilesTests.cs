@@ -36,7 +36,7 @@ namespace FileManager.Tests
         {
             using var app = new LaunchedApp();
             var path = app.Write("Pictures/cat.jpg");
-            var folder = OpenPictures(app.Launch());
+            var folder = app.Launch().OpenPublicFolder(PublicFolder.Pictures);
 
             folder.SelectFileCommand.Execute(folder.Files.Single());
             app.Settle(a => a.Top is ImageEditorPage && a.Find<SfImageEditor>()?.Source != null);
@@ -56,7 +56,7 @@ namespace FileManager.Tests
         {
             using var app = new LaunchedApp();
             app.Write("Pictures/doc.pdf", "%PDF-1.4 body");
-            var folder = OpenPictures(app.Launch());
+            var folder = app.Launch().OpenPublicFolder(PublicFolder.Pictures);
 
             folder.SelectFileCommand.Execute(folder.Files.Single());
             Assert.Contains("[loading] " + AppResources.StringOpeningFile, app.Output);
@@ -76,7 +76,7 @@ namespace FileManager.Tests
         {
             using var app = new LaunchedApp();
             var path = app.Write("Pictures/gone.pdf");
-            var folder = OpenPictures(app.Launch());
+            var folder = app.Launch().OpenPublicFolder(PublicFolder.Pictures);
             File.Delete(path);
 
             folder.SelectFileCommand.Execute(folder.Files.Single());
@@ -90,7 +90,7 @@ namespace FileManager.Tests
         {
             using var app = new LaunchedApp();
             app.Write("Pictures/app.apk");
-            var folder = OpenPictures(app.Launch());
+            var folder = app.Launch().OpenPublicFolder(PublicFolder.Pictures);
             var page = app.Top;
 
             folder.SelectFileCommand.Execute(folder.Files.Single());
@@ -103,7 +103,7 @@ namespace FileManager.Tests
         {
             using var app = new LaunchedApp();
             app.Write("Pictures/notes.txt");
-            var folder = OpenPictures(app.Launch());
+            var folder = app.Launch().OpenPublicFolder(PublicFolder.Pictures);
             var page = app.Top;
 
             folder.SelectFileCommand.Execute(folder.Files.Single());
@@ -111,14 +111,6 @@ namespace FileManager.Tests
             var error = Assert.Throws<NotImplementedInReferenceAssemblyException>(() => app.Settle(_ => false));
             Assert.Contains("Launcher.OpenAsync", error.StackTrace);
             Assert.Same(page, app.Top);
-        }
-
-        private static FolderDetailPageViewModel OpenPictures(LaunchedApp app)
-        {
-            var home = (MainPageViewModel)app.ViewModel;
-            home.SelectedPublicFolder = PublicFolder.Pictures;
-            app.Settle(a => a.Top is FolderDetailPage);
-            return (FolderDetailPageViewModel)app.ViewModel;
         }
     }
 }
