@@ -113,9 +113,9 @@ namespace FileManager.Tests
             var popup = Assert.IsType<SortPopupDialogPageViewModel>(dialog.BindingContext);
             Assert.False(NavigationPage.GetHasNavigationBar(app.Top));
             Assert.Equal(Enum.GetValues<SortType>(), popup.SortTypes);
-            var words = (IValueConverter)Application.Current.Resources["HumanizeConverter"];
+            var rows = LaunchedApp.DrawRows(dialog.Children.OfType<CollectionView>().Single());
             Assert.Equal(new[] { "By name asc", "By name desc", "By last modified date asc", "By last modified date desc", "By favorite" },
-                popup.SortTypes.Select(type => words.Convert(type, typeof(string), null, null)));
+                rows.Select(row => row.Descendants().OfType<Label>().Single().Text));
             Tap(dialog.Children.OfType<Label>().Single(label => label.Text == AppResources.StringCancel));
             Assert.Null(app.Find<SortPopupDialogPage>());
             Assert.True(NavigationPage.GetHasNavigationBar(app.Top));

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using AndroidDevice;
-using FileManager.Core.Converters;
 using FileManager.Core.Enums;
 using FileManager.Core.Localization;
 using FileManager.Core.ViewModels;
@@ -79,8 +78,9 @@ namespace FileManager.Tests
             app.Write("Download/report.txt");
 
             Assert.Equal(Enum.GetValues(typeof(PublicFolder)).Cast<PublicFolder>(), app.Home.PublicFolders);
-            var icon = (FileImageSource)new PublicFolderImageConverter().Convert(PublicFolder.Download, null, null, null);
-            Assert.Equal("icon_download.png", icon.File);
+            var rows = LaunchedApp.DrawRows(app.Find<CollectionView>(list => list.ItemsSource == app.Home.PublicFolders));
+            Assert.Equal(app.Home.PublicFolders.Select(folder => $"icon_{folder.ToString().ToLowerInvariant()}.png"),
+                rows.Select(row => ((FileImageSource)row.Descendants().OfType<Image>().Single().Source).File));
 
             var folder = app.OpenPublicFolder(PublicFolder.Download);
             Assert.Equal(Path.Combine(app.Storage, "Download"), folder.PreviousSelectedFile.Path);

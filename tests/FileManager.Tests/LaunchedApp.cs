@@ -87,6 +87,17 @@ namespace FileManager.Tests
             return Top.Descendants().OfType<T>().FirstOrDefault(match ?? (_ => true));
         }
 
+        /// <summary>Draws each row of the list as the renderer does: the template's content first, then its item.</summary>
+        public static View[] DrawRows(CollectionView list)
+        {
+            return list.ItemsSource.Cast<object>().Select(item =>
+            {
+                var row = (View)list.ItemTemplate.CreateContent();
+                row.BindingContext = item;
+                return row;
+            }).ToArray();
+        }
+
         public string Write(string relativePath, string text = "data")
         {
             var path = Path.Combine(Storage, relativePath);

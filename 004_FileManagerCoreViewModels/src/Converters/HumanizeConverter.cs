@@ -12,7 +12,7 @@ namespace FileManager.Core.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return ((Enum)value).Humanize();
+            return ((Enum)value)?.Humanize();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -12,7 +12,7 @@ namespace FileManager.Core.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return ImageSource.FromFile($"icon_{((PublicFolder)value).ToString().ToLowerInvariant()}.png");
+            return value == null ? null : ImageSource.FromFile($"icon_{((PublicFolder)value).ToString().ToLowerInvariant()}.png");
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
