@@ -52,9 +52,7 @@ namespace FileManager.Tests
             Assert.Equal("mounted", sd.State);
             Assert.True(sd.TotalSpace > 0 && sd.UsedSpace == sd.TotalSpace - sd.FreeSpace);
 
-            var list = app.Find<CollectionView>(view => view.ItemsSource == storages);
-            var card = (View)list.ItemTemplate.CreateContent();
-            card.BindingContext = sd;
+            var card = LaunchedApp.DrawRows(app.Find<CollectionView>(view => view.ItemsSource == storages))[1];
             var labels = card.Descendants().OfType<Label>().ToList();
             Assert.Equal(sd.FriendlyName, labels[0].Text);
             string Gb(long bytes) => $"{bytes / 1024d / 1024 / 1024:0.00} GB";
