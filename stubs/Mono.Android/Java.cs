@@ -100,6 +100,8 @@ namespace Java.IO
 
         public bool IsFile => System.IO.File.Exists(Path);
 
+        public bool Exists() => IsFile || IsDirectory;
+
         public bool IsHidden => Name.StartsWith(".");
 
         public bool IsAbsolute => System.IO.Path.IsPathRooted(Path);

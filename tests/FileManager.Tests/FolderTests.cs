@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Android.App;
+using AndroidDevice;
 using FileManager.Core.Enums;
 using FileManager.Core.Localization;
 using FileManager.Core.ViewModels;
@@ -189,6 +190,14 @@ namespace FileManager.Tests
 
             using var relaunched = new LaunchedApp(root: root).Launch(a => a.ViewModel is MainPageViewModel home && home.FavoriteFileList != null);
             Assert.Equal(kept.Skip(1).Append("f00"), relaunched.Home.FavoriteFileList.Select(favorite => favorite.Name));
+
+            // A favourite whose file is gone no longer resolves: tapping it opens nothing.
+            File.Delete(Path.Combine(relaunched.Storage, "Download", "f00"));
+            var home = relaunched.Top;
+            Select(relaunched, relaunched.Home.FavoriteFileList, relaunched.Home.FavoriteFileList.Last());
+            Phone.RunUntil(() => false, TimeSpan.FromMilliseconds(300));
+            Assert.Same(home, relaunched.Top);
+            Assert.Null(relaunched.Home.SelectedFavoriteFile);
         }
 
         [Fact]

@@ -108,7 +108,7 @@ namespace FileManager.Droid.Utilities
         {
             var _file = new File(path);
 
-            if (_file is not null)
+            if (_file.Exists())
             {
                 return new FileInfoModel
                 {
