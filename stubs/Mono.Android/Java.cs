@@ -115,7 +115,7 @@ namespace Java.IO
         /// <summary>Milliseconds since 1970, or 0 when the path does not exist.</summary>
         public long LastModified()
         {
-            return IsFile || IsDirectory
+            return Exists()
                 ? new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(Path)).ToUnixTimeMilliseconds()
                 : 0;
         }
@@ -128,7 +128,7 @@ namespace Java.IO
 
         private long Space(Func<DriveInfo, long> measure)
         {
-            return IsFile || IsDirectory ? measure(new DriveInfo(Path)) : 0;
+            return Exists() ? measure(new DriveInfo(Path)) : 0;
         }
     }
 }
