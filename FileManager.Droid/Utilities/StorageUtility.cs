@@ -18,13 +18,13 @@ namespace FileManager.Droid.Utilities
     {
         public List<StorageInfoModel> GetStorageList()
         {
-            var sm = (StorageManager)CrossCurrentActivity.Current.AppContext.GetSystemService(Context.StorageService);
+            var storageManager = (StorageManager)CrossCurrentActivity.Current.AppContext.GetSystemService(Context.StorageService);
 
             try
             {
                 // getVolumePaths is reached through Java reflection; any lookup or call failure is
                 // rethrown as StorageException, keeping the cause.
-                var volumePaths = (string[])sm.Class.GetMethod("getVolumePaths").Invoke(sm);
+                var volumePaths = (string[])storageManager.Class.GetMethod("getVolumePaths").Invoke(storageManager);
                 var list = new List<StorageInfoModel>();
 
                 foreach (var path in volumePaths)
@@ -54,50 +54,50 @@ namespace FileManager.Droid.Utilities
         public FileInfoModel GetExternalStorageDirectory(PublicFolder publicFolder)
         {
             // Enum values without a case below fall back to Documents.
-            string folderpath = Environment.DirectoryDocuments;
+            string folderPath = Environment.DirectoryDocuments;
 
             switch (publicFolder)
             {
                 case PublicFolder.Alarms:
-                    folderpath = Environment.DirectoryAlarms;
+                    folderPath = Environment.DirectoryAlarms;
                     break;
                 case PublicFolder.Documents:
-                    folderpath = Environment.DirectoryDocuments;
+                    folderPath = Environment.DirectoryDocuments;
                     break;
                 case PublicFolder.Download:
-                    folderpath = Environment.DirectoryDownloads;
+                    folderPath = Environment.DirectoryDownloads;
                     break;
                 case PublicFolder.Movies:
-                    folderpath = Environment.DirectoryMovies;
+                    folderPath = Environment.DirectoryMovies;
                     break;
                 case PublicFolder.Music:
-                    folderpath = Environment.DirectoryMusic;
+                    folderPath = Environment.DirectoryMusic;
                     break;
                 case PublicFolder.Pictures:
-                    folderpath = Environment.DirectoryPictures;
+                    folderPath = Environment.DirectoryPictures;
                     break;
                 case PublicFolder.Ringtones:
-                    folderpath = Environment.DirectoryRingtones;
+                    folderPath = Environment.DirectoryRingtones;
                     break;
             }
 
-            var _file = Environment.GetExternalStoragePublicDirectory(folderpath);
+            var file = Environment.GetExternalStoragePublicDirectory(folderPath);
 
-            if (_file is not null)
+            if (file is not null)
             {
                 return new FileInfoModel
                 {
-                    Name = _file.Name,
-                    Path = _file.Path,
-                    FreeSpace = _file.FreeSpace,
-                    TotalSpace = _file.TotalSpace,
-                    UsableSpace = _file.UsableSpace,
-                    IsDirectory = _file.IsDirectory,
-                    IsFile = _file.IsFile,
-                    IsHidden = _file.IsHidden,
-                    IsAbsolute = _file.IsAbsolute,
-                    LastModified = _file.LastModified(),
-                    Parent = _file.Parent
+                    Name = file.Name,
+                    Path = file.Path,
+                    FreeSpace = file.FreeSpace,
+                    TotalSpace = file.TotalSpace,
+                    UsableSpace = file.UsableSpace,
+                    IsDirectory = file.IsDirectory,
+                    IsFile = file.IsFile,
+                    IsHidden = file.IsHidden,
+                    IsAbsolute = file.IsAbsolute,
+                    LastModified = file.LastModified(),
+                    Parent = file.Parent
                 };
             }
 
@@ -106,23 +106,23 @@ namespace FileManager.Droid.Utilities
 
         public FileInfoModel GetFileInfo(string path)
         {
-            var _file = new File(path);
+            var file = new File(path);
 
-            if (_file.Exists())
+            if (file.Exists())
             {
                 return new FileInfoModel
                 {
-                    Name = _file.Name,
-                    Path = _file.Path,
-                    FreeSpace = _file.FreeSpace,
-                    TotalSpace = _file.TotalSpace,
-                    UsableSpace = _file.UsableSpace,
-                    IsDirectory = _file.IsDirectory,
-                    IsFile = _file.IsFile,
-                    IsHidden = _file.IsHidden,
-                    IsAbsolute = _file.IsAbsolute,
-                    LastModified = _file.LastModified(),
-                    Parent = _file.Parent
+                    Name = file.Name,
+                    Path = file.Path,
+                    FreeSpace = file.FreeSpace,
+                    TotalSpace = file.TotalSpace,
+                    UsableSpace = file.UsableSpace,
+                    IsDirectory = file.IsDirectory,
+                    IsFile = file.IsFile,
+                    IsHidden = file.IsHidden,
+                    IsAbsolute = file.IsAbsolute,
+                    LastModified = file.LastModified(),
+                    Parent = file.Parent
                 };
             }
             return null;
@@ -130,12 +130,12 @@ namespace FileManager.Droid.Utilities
 
         public List<FileInfoModel> GetFileList(string path)
         {
-            File _file = new File(path);
+            File folder = new File(path);
             // The path must name a listable directory: ListFiles returns null otherwise, and
             // ToList then throws.
-            List<File> _fileList = _file.ListFiles().ToList();
+            List<File> files = folder.ListFiles().ToList();
 
-            return _fileList.Select(file => new FileInfoModel
+            return files.Select(file => new FileInfoModel
             {
                 Name = file.Name,
                 Path = file.Path,
@@ -158,33 +158,33 @@ namespace FileManager.Droid.Utilities
         public List<string> GetBreadCrumbs(string path)
         {
             // This reruns the reflective volume lookup, so it can throw StorageException too.
-            var _allPaths = GetStorageList().Select(x => x.Path);
-            var _currentPath = new File(path);
-            var _breadCrumbs = new List<string>();
-            string _stoargePath = string.Empty;
+            var volumePaths = GetStorageList().Select(x => x.Path);
+            var currentPath = new File(path);
+            var breadCrumbs = new List<string>();
+            string storagePath = string.Empty;
 
-            foreach (var _path in _allPaths)
+            foreach (var volumePath in volumePaths)
             {
                 // This is a substring test, and the first matching volume in list order wins.
-                if (_currentPath.Path.Contains(_path))
+                if (currentPath.Path.Contains(volumePath))
                 {
-                    _stoargePath = _path;
+                    storagePath = volumePath;
                     break;
                 }
             }
 
             // The volume path is always the first entry; when no volume matched it is empty and
             // the remaining crumbs come from the whole path.
-            _breadCrumbs.Add(_stoargePath);
+            breadCrumbs.Add(storagePath);
 
-            var _breadPath = _stoargePath.Length > 0 ? _currentPath.Path.Replace(_stoargePath, "") : _currentPath.Path;
+            var relativePath = storagePath.Length > 0 ? currentPath.Path.Replace(storagePath, "") : currentPath.Path;
 
             // Empty segments from leading, trailing or doubled slashes are dropped.
-            _breadCrumbs.AddRange(_breadPath
+            breadCrumbs.AddRange(relativePath
                    .Split('/', StringSplitOptions.None)
                    .Where(x => !string.IsNullOrEmpty(x)));
 
-            return _breadCrumbs;
+            return breadCrumbs;
         }
     }
 }
