@@ -8,15 +8,12 @@ namespace FileManager.Droid.Database
     {
         public SQLiteConnection CreateConnection(string dbName)
         {
-            var sqliteFilename = dbName;
             var documentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal); // Documents folder
-            var path = System.IO.Path.Combine(documentsPath, sqliteFilename);
+            var path = System.IO.Path.Combine(documentsPath, dbName);
 
             // Keep storeDateTimeAsTicks the same for an existing database file, or previously
             // written DateTime columns are read differently.
-            var conn = new SQLiteConnection(path, storeDateTimeAsTicks: true);
-
-            return conn;
+            return new SQLiteConnection(path, storeDateTimeAsTicks: true);
         }
     }
 }
