@@ -13,37 +13,37 @@ namespace FileManager.Managers
     /// </summary>
     public class FavoriteManager : ManagerBase, IFavoriteManager
     {
-        private readonly IFavoriteFileRepository _fileInfoRepository;
+        private readonly IFavoriteFileRepository _favoriteFileRepository;
 
-        public FavoriteManager(IServiceMapper mapper, IFavoriteFileRepository fileInfoRepository) : base(mapper)
+        public FavoriteManager(IServiceMapper mapper, IFavoriteFileRepository favoriteFileRepository) : base(mapper)
         {
-            _fileInfoRepository = fileInfoRepository;
+            _favoriteFileRepository = favoriteFileRepository;
         }
 
         public void Add(FavoriteFileEntity fileInfo)
         {
            // Path check keeps one record per path; a repeated Add does nothing.
-           var favorite = _fileInfoRepository.FindBy(x => x.Path == fileInfo.Path);
+           var favorite = _favoriteFileRepository.FindBy(x => x.Path == fileInfo.Path);
             if (favorite == null)
             {
                 var favoriteFileDataObject = Mapper.Map<FavoriteFileDataObject>(fileInfo);
-                _fileInfoRepository.Save(favoriteFileDataObject);    
+                _favoriteFileRepository.Save(favoriteFileDataObject);    
             }
         }
 
         public void Delete(string path)
         {
             // Unknown paths are ignored, so deleting twice causes no error.
-            var favorite = _fileInfoRepository.FindBy(x => x.Path == path);
+            var favorite = _favoriteFileRepository.FindBy(x => x.Path == path);
             if (favorite!=null)
             {
-                _fileInfoRepository.DeleteItem(favorite.Id);
+                _favoriteFileRepository.DeleteItem(favorite.Id);
             }
         }
 
         public List<FavoriteFileEntity> GetAllFiles()
         {
-            var favoriteFiles = _fileInfoRepository.GetList();
+            var favoriteFiles = _favoriteFileRepository.GetList();
             // Sorting by descending Id yields newest first, assuming the store assigns rising Ids.
             favoriteFiles = favoriteFiles.OrderByDescending(x => x.Id).ToList();
             return Mapper.Map<List<FavoriteFileEntity>>(favoriteFiles);
@@ -52,18 +52,18 @@ namespace FileManager.Managers
         public List<FavoriteFileEntity> GetFilesByParent(string parent)
         {
             // Parent must match exactly; no subfolders are included.
-            var fileInfos = _fileInfoRepository.GetList(x => x.Parent == parent);
-            return Mapper.Map<List<FavoriteFileEntity>>(fileInfos);
+            var favoriteFiles = _favoriteFileRepository.GetList(x => x.Parent == parent);
+            return Mapper.Map<List<FavoriteFileEntity>>(favoriteFiles);
 
         }
 
         public FavoriteFileEntity GetFile(string path)
         {
             // Returns null rather than throwing when the path is not a favourite.
-            var fileInfoDataObject = _fileInfoRepository.FindBy(x => x.Path == path);
-            if (fileInfoDataObject != null)
+            var favoriteFileDataObject = _favoriteFileRepository.FindBy(x => x.Path == path);
+            if (favoriteFileDataObject != null)
             {
-                return Mapper.Map<FavoriteFileEntity>(fileInfoDataObject);
+                return Mapper.Map<FavoriteFileEntity>(favoriteFileDataObject);
             }
             return null;
         }
