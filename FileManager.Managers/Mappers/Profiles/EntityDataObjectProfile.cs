@@ -11,7 +11,7 @@ namespace FileManager.Managers.Mappers.Profiles
             // Id is ignored so a new record gets its Id from the store, not from the entity.
             CreateMap<FavoriteFileEntity, FavoriteFileDataObject>()
                 .ForMember(o => o.Id, opt => opt.Ignore());
-            // The reverse map copies Id back, so entities read from the store carry it.
+            // The reverse map fills entities from stored records; an entity has no Id to carry.
             CreateMap<FavoriteFileDataObject, FavoriteFileEntity>();
         }
     }
