@@ -26,12 +26,6 @@ namespace FileManager.Tests
 
         private static string[] Names(LaunchedApp app) => Folder(app).Files.Select(file => file.Name).ToArray();
 
-        /// <summary>Taps an item of one of Home's lists: its CollectionView's selection runs the bound command.</summary>
-        private static void Select(LaunchedApp app, object items, object item)
-        {
-            app.Find<CollectionView>(list => list.ItemsSource == items).SelectedItem = item;
-        }
-
         private static void Tap(View view)
         {
             var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().Single();
@@ -85,7 +79,7 @@ namespace FileManager.Tests
             app.Write("z.txt");
             var volume = app.Home.StorageList.Single();
 
-            Select(app, app.Home.StorageList, volume);
+            app.Select(app.Home.StorageList, volume);
             app.Settle(a => a.Top is StorageDetailPage);
 
             var storage = Assert.IsType<StorageDetailPageViewModel>(app.ViewModel);
@@ -178,7 +172,7 @@ namespace FileManager.Tests
                 Assert.Equal(kept, app.Home.FavoriteFileList.Select(favorite => favorite.Name));
                 Assert.True(app.Home.IsFavoriteVisible);
 
-                Select(app, app.Home.FavoriteFileList, app.Home.FavoriteFileList[0]);
+                app.Select(app.Home.FavoriteFileList, app.Home.FavoriteFileList[0]);
                 app.Settle(a => a.Top is FolderDetailPage);
                 folder = Folder(app);
                 Assert.Equal("Download", folder.Title);
@@ -194,7 +188,7 @@ namespace FileManager.Tests
             // A favourite whose file is gone no longer resolves: tapping it opens nothing.
             File.Delete(Path.Combine(relaunched.Storage, "Download", "f00"));
             var home = relaunched.Top;
-            Select(relaunched, relaunched.Home.FavoriteFileList, relaunched.Home.FavoriteFileList.Last());
+            relaunched.Select(relaunched.Home.FavoriteFileList, relaunched.Home.FavoriteFileList.Last());
             Phone.RunUntil(() => false, TimeSpan.FromMilliseconds(300));
             Assert.Same(home, relaunched.Top);
             Assert.Null(relaunched.Home.SelectedFavoriteFile);

@@ -55,11 +55,17 @@ namespace FileManager.Tests
 
         public MainPageViewModel Home => (MainPageViewModel)ViewModel;
 
-        /// <summary>Taps a public folder on Home: the list's selection runs the bound command.</summary>
+        /// <summary>Taps an item of one of Home's lists: its CollectionView's selection runs the bound command.</summary>
+        public void Select(object items, object item)
+        {
+            Find<CollectionView>(list => list.ItemsSource == items).SelectedItem = item;
+        }
+
+        /// <summary>Taps a public folder on Home.</summary>
         public FolderDetailPageViewModel OpenPublicFolder(PublicFolder folder)
         {
             var home = Home;
-            Find<CollectionView>(list => list.ItemsSource == home.PublicFolders).SelectedItem = folder;
+            Select(home.PublicFolders, folder);
             Settle(app => app.Top is FolderDetailPage);
             Assert.Null(home.SelectedPublicFolder);
             return (FolderDetailPageViewModel)ViewModel;
